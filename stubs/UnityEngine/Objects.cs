@@ -144,11 +144,18 @@ namespace UnityEngine
     /// </summary>
     public class MonoBehaviour : Behaviour
     {
+        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
         internal bool awoken, started, isOn;
 
         internal void Call(string method)
         {
-            var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            string key = GetType().FullName + "." + method;
+            MethodInfo m;
+            if (!methods.TryGetValue(key, out m))
+            {
+                methods[key] = m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
             try
             {
                 if (m != null) m.Invoke(this, null);
