@@ -13,6 +13,13 @@ public class FieldTests
         return Field.Grow();
     }
 
+    static string Cells()
+    {
+        string text = "";
+        foreach (var cell in Field.cells) text += cell.food + (cell.captured ? "* " : " ");
+        return text;
+    }
+
     [Fact]
     public void NewFieldHasOnlyItsCentreCapturedWithFood4()
     {
@@ -71,6 +78,7 @@ public class FieldTests
         Field.cells[3, 2].SetFood(5);
         GrowAt(3, 2);
         Field.Regenerate();
+        string before = Cells();
         FieldState saved = Field.Save();
 
         Field.Initialize(6, 6);
@@ -82,14 +90,7 @@ public class FieldTests
         Assert.Equal(1, Field.regenerationsCount);
         Assert.Equal(2, Field.capturedCellsCount);
         Assert.Equal(4.5f, Field.averageFoodValue);
-        for (int w = 0; w < 4; w++)
-        {
-            for (int h = 0; h < 3; h++)
-            {
-                Assert.Equal(saved.cellStates[w, h].food, Field.cells[w, h].food);
-                Assert.Equal(saved.cellStates[w, h].captured, Field.cells[w, h].captured);
-            }
-        }
+        Assert.Equal(before, Cells());
     }
 
     [Fact]
