@@ -99,7 +99,7 @@ public static class Program
             var text = o.GetComponent<Text>();
             if (text != null && text.enabled) line += " text \"" + text.text + "\" " + text.color;
             var image = o.GetComponent<Image>();
-            if (image != null && image.enabled) line += " image " + image.sprite?.name + " " + image.color;
+            if (image != null && image.enabled) line += " image " + (image.sprite != null ? image.sprite.name + " " : "") + image.color;
             var sprite = o.GetComponent<SpriteRenderer>();
             if (sprite != null && sprite.enabled) line += " sprite " + sprite.sprite?.name;
             Console.WriteLine(line);
