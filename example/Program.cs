@@ -121,11 +121,11 @@ public static class Program
         return label;
     }
 
-    static void Button(string name, Transform parent, float x, float y, string text, Action onClick)
+    static void Button(string name, string labelName, Transform parent, float x, float y, string text, Action onClick)
     {
         var button = Make(name, parent, x, y);
         button.AddComponent<Image>();
-        Label(text == null ? "Text" : name + " Text", button.transform, x, y, text ?? "Privacy policy");
+        Label(labelName, button.transform, x, y, text);
         buttons[name] = onClick;
     }
 
@@ -141,10 +141,10 @@ public static class Program
         controller.hintTextColor = new Color(1, 1, 0, 1);
         controller.previousSceneName = "Menu";
         controller.nextSceneName = "Grow";
-        Button("Left Button", null, -4, -3, "Previous", controller.OnLeftButton);
-        Button("Right Button", null, 4, -3, "Next", controller.OnRightButton);
-        Button("Back Button", null, -4, 3, "Back", controller.OnBackButton);
-        Button("Skip Button", null, 4, 3, "Skip", controller.OnSkipButton);
+        Button("Left Button", "Left Button Text", null, -4, -3, "Previous", controller.OnLeftButton);
+        Button("Right Button", "Right Button Text", null, 4, -3, "Next", controller.OnRightButton);
+        Button("Back Button", "Back Button Text", null, -4, 3, "Back", controller.OnBackButton);
+        Button("Skip Button", "Skip Button Text", null, 4, 3, "Skip", controller.OnSkipButton);
     }
 
     /// <summary>
@@ -180,7 +180,7 @@ public static class Program
         }
         var info = Make("App Info", null, -5, -3.5f).AddComponent<AppInfoDisplayBehaviour>();
         Label("VersionInfo", info.transform, -5, -3.5f, "");
-        Button("PrivacyPolicyButton", info.transform, -5, -4, null, (Action) info.OnPrivacyPolicy + gui.OnGUIButtonPressed);
+        Button("PrivacyPolicyButton", "Text", info.transform, -5, -4, "Privacy policy", (Action) info.OnPrivacyPolicy + gui.OnGUIButtonPressed);
         var demo = Make("Demo Label", null, 0, 3.5f).AddComponent<DemoLabelBehaviour>();
         Label("DemoLabelText", demo.transform, 0, 3.5f, "DEMO");
         Label("RemaningTimeIndicator", demo.transform, 0, 3, "");
