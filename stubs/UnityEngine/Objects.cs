@@ -144,17 +144,16 @@ namespace UnityEngine
     /// </summary>
     public class MonoBehaviour : Behaviour
     {
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal bool awoken, started, isOn;
 
         internal void Call(string method)
         {
-            string key = GetType().FullName + "." + method;
             MethodInfo m;
-            if (!methods.TryGetValue(key, out m))
+            if (!methods.TryGetValue((GetType(), method), out m))
             {
-                methods[key] = m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                methods[(GetType(), method)] = m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
             try
             {
