@@ -111,7 +111,7 @@ public class FieldTests
     public void IncorrectCommandChangesNothing()
     {
         Field.Initialize(5, 5);
-        int before = Field.cells[0, 0].food;
+        string before = Cells();
         bool raised = false;
         Field.FieldEvent onGrown = r => raised = true;
         Field.Grown += onGrown;
@@ -121,8 +121,7 @@ public class FieldTests
 
         Assert.Equal(GrowResult.IncorrectCommand, result);
         Assert.False(raised);
-        Assert.False(Field.cells[0, 0].captured);
-        Assert.Equal(before, Field.cells[0, 0].food);
+        Assert.Equal(before, Cells());
         Assert.Equal(1, Field.capturedCellsCount);
         Assert.Equal(0, Field.turnsCount);
     }
@@ -130,7 +129,7 @@ public class FieldTests
     [Fact]
     public void LostCellFreesTheMostCrowdedCellsUntilTheAverageIsBackTo4()
     {
-        // A row 1 1 1 1 1: the centre holds 1, its left neighbour 5, the target 5.
+        // A row of five cells: the centre holds 1, its captured left neighbour 5, the target 5.
         Field.Initialize(5, 1);
         Field.cells[2, 0].SetFood(1);
         Field.cells[1, 0].SetFood(5);
