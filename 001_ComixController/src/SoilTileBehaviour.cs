@@ -77,8 +77,8 @@ public class SoilTileBehaviour : MonoBehaviour
     {
         // The integer division happens before Floor. The offset centres the grid: width 5 gives
         // 2·0.6, so -1.2.
-        float offsetW = -1.0f * Mathf.Floor((float)(Field.cells.GetLength(1) / 2)) * 0.6f;
-        float offsetH = -1.0f * Mathf.Floor((float)(Field.cells.GetLength(0) / 2)) * 1.0f;
+        float offsetW = -1.0f * Mathf.Floor(Field.cells.GetLength(1) / 2) * 0.6f;
+        float offsetH = -1.0f * Mathf.Floor(Field.cells.GetLength(0) / 2) * 1.0f;
 
         // Columns are spaced 1.0 apart in x and rows 0.6 apart in y. Note that offsetH is paired
         // with x here and offsetW with y.

@@ -41,14 +41,14 @@ namespace GrowLogicalCore
             // The Object cast compares references and skips this operator, avoiding recursion; two
             // nulls count as equal.
             if ((Object) coordinates1 == null)
-                return ((Object) (coordinates2) == null);
+                return (Object) coordinates2 == null;
             return coordinates1.Equals(coordinates2);
         }
         
         public static bool operator !=(Coordinates coordinates1, Coordinates coordinates2)
         {
             if ((Object) coordinates1 == null)
-                return ((Object) (coordinates2) != null);
+                return (Object) coordinates2 != null;
             return !coordinates1.Equals(coordinates2);
         }
     }

@@ -194,7 +194,7 @@ namespace GrowLogicalCore
                 }
             }
             // With 3 captured cells holding 5, 4 and 2, the average is 11 / 3 ≈ 3.67.
-            averageFoodValue = (float)foodSum / (float)capturedCellsCount;
+            averageFoodValue = (float)foodSum / capturedCellsCount;
         }
 
         public static FieldState Save()

@@ -295,7 +295,7 @@ namespace ComixController
             }
             else
             {
-                currentCommand = (ComixControllerCommands.None);
+                currentCommand = ComixControllerCommands.None;
             }
         }
 
@@ -305,7 +305,7 @@ namespace ComixController
             {
                 currentSprite--;
                 page.sprite = pages[currentSprite];
-                currentCommand = (ComixControllerCommands.None);
+                currentCommand = ComixControllerCommands.None;
             }
             else
             {
@@ -319,7 +319,7 @@ namespace ComixController
             {
                 currentSprite++;
                 page.sprite = pages[currentSprite];
-                currentCommand = (ComixControllerCommands.None);
+                currentCommand = ComixControllerCommands.None;
             }
             else
             {
@@ -347,7 +347,7 @@ namespace ComixController
                 hint.enabled = true;
             }
 
-            currentCommand = (ComixControllerCommands.None);
+            currentCommand = ComixControllerCommands.None;
         }
 
         public void OnLeftButton()
