@@ -21,10 +21,10 @@ namespace GrowLogicalCore
         
         public override bool Equals(Object obj)
         {
-            Coordinates j = obj as Coordinates;
-            if ((Object) j == null)
+            Coordinates coordinates = obj as Coordinates;
+            if ((Object) coordinates == null)
                 return false;
-            return ((w == j.w) && (h == j.h));
+            return ((w == coordinates.w) && (h == coordinates.h));
         }
         
         /// <summary>

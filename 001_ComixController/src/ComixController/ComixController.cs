@@ -80,8 +80,7 @@ namespace ComixController
             b.buttonObject = GameObject.Find(_name);
             b.imageComponent = b.buttonObject.GetComponent<Image>();
 
-            GameObject g = GameObject.Find(_name + " Text");
-            b.textComponent = g.GetComponent<Text>();
+            b.textComponent = GameObject.Find(_name + " Text").GetComponent<Text>();
 
             return b;
         }
